@@ -1,0 +1,56 @@
+using Xunit;
+
+namespace GenericComparer.Tests
+{
+    class Item
+    {
+        public string Name { get; set; }
+        public decimal Price { get; set; }
+        public Item Part { get; set; }
+    }
+
+    class Special : Item
+    {
+        public int Extra { get; set; }
+    }
+
+    public class ComparerTests
+    {
+        [Fact]
+        public void ComparesEveryPublicProperty()
+        {
+            var comparer = new Comparer<Item>();
+            var a = new Item { Name = "a", Price = 1, Part = new Item { Name = "p" } };
+
+            Assert.True(comparer.Equals(a, new Item { Name = "a", Price = 1, Part = new Item { Name = "p" } }));
+            Assert.False(comparer.Equals(a, new Item { Name = "b", Price = 1, Part = new Item { Name = "p" } }));
+            Assert.False(comparer.Equals(a, new Item { Name = "a", Price = 1 }));
+            Assert.False(comparer.Equals(a, new Item { Name = "a", Price = 1, Part = new Item { Name = "q" } }));
+        }
+
+        [Fact]
+        public void ComparesNamedPropertiesOnly()
+        {
+            var comparer = new Comparer<Item>("Name");
+
+            Assert.True(comparer.Equals(new Item { Name = "a", Price = 1 }, new Item { Name = "a", Price = 2 }));
+            Assert.False(comparer.Equals(new Item { Name = "a" }, new Item { Name = "b" }));
+        }
+
+        [Fact]
+        public void ComparesOnTheGivenType()
+        {
+            var x = new Special { Name = "a", Extra = 1 };
+            var y = new Special { Name = "a", Extra = 2 };
+
+            Assert.True(new Comparer<object>(typeof(Item)).Equals(x, y));
+            Assert.False(new Comparer<object>(typeof(Special)).Equals(x, y));
+        }
+
+        [Fact]
+        public void ComparesValuesAsText()
+        {
+            Assert.False(new Comparer<Item>().Equals(new Item { Price = 1.0m }, new Item { Price = 1.00m }));
+        }
+    }
+}
