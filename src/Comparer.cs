@@ -55,9 +55,16 @@ namespace GenericComparer
                 }
                 else if (property.PropertyType.GetInterfaces().Contains(typeof(IEnumerable)))
                 {
-                    var xEnumerable = ((IEnumerable<object>)xValue).ToList();
-                    var yEnumerable = ((IEnumerable<object>)yValue).ToList();
-                    areEqual &= xEnumerable.SequenceEqual(yEnumerable, new Comparer<object>(property.PropertyType));
+                    // Items of value types or strings are compared by value, others on the
+                    // properties of the declared element type.
+                    var xEnumerable = ((IEnumerable)xValue).Cast<object>().ToList();
+                    var yEnumerable = ((IEnumerable)yValue).Cast<object>().ToList();
+                    var itemType = property.PropertyType.IsArray
+                        ? property.PropertyType.GetElementType()
+                        : property.PropertyType.GetGenericArguments()[0];
+                    areEqual &= xEnumerable.SequenceEqual(yEnumerable, itemType.IsValueType || itemType == typeof(string)
+                        ? EqualityComparer<object>.Default
+                        : new Comparer<object>(itemType));
                 }
                 else if (property.PropertyType.IsClass)
                 {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace GenericComparer.Tests
@@ -12,6 +13,13 @@ namespace GenericComparer.Tests
     class Special : Item
     {
         public int Extra { get; set; }
+    }
+
+    class Order
+    {
+        public List<Item> Lines { get; set; }
+        public int[] Marks { get; set; }
+        public List<string> Tags { get; set; }
     }
 
     public class ComparerTests
@@ -51,6 +59,24 @@ namespace GenericComparer.Tests
         public void ComparesValuesAsText()
         {
             Assert.False(new Comparer<Item>().Equals(new Item { Price = 1.0m }, new Item { Price = 1.00m }));
+        }
+
+        [Fact]
+        public void ComparesCollectionsItemByItem()
+        {
+            var comparer = new Comparer<Order>();
+            Order Make(string name, string tag, params int[] marks) => new Order
+            {
+                Lines = new List<Item> { new Item { Name = name } },
+                Marks = marks,
+                Tags = new List<string> { tag },
+            };
+
+            Assert.True(comparer.Equals(Make("a", "t", 1, 2), Make("a", "t", 1, 2)));
+            Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("b", "t", 1, 2)));
+            Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("a", "u", 1, 2)));
+            Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("a", "t", 1, 3)));
+            Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("a", "t", 1)));
         }
     }
 }
