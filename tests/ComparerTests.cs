@@ -28,12 +28,12 @@ namespace GenericComparer.Tests
         public void ComparesEveryPublicProperty()
         {
             var comparer = new Comparer<Item>();
-            var a = new Item { Name = "a", Price = 1, Part = new Item { Name = "p" } };
+            var a = new Item { Name = "a", Part = new Item { Name = "p" } };
 
-            Assert.True(comparer.Equals(a, new Item { Name = "a", Price = 1, Part = new Item { Name = "p" } }));
-            Assert.False(comparer.Equals(a, new Item { Name = "b", Price = 1, Part = new Item { Name = "p" } }));
-            Assert.False(comparer.Equals(a, new Item { Name = "a", Price = 1 }));
-            Assert.False(comparer.Equals(a, new Item { Name = "a", Price = 1, Part = new Item { Name = "q" } }));
+            Assert.True(comparer.Equals(a, new Item { Name = "a", Part = new Item { Name = "p" } }));
+            Assert.False(comparer.Equals(a, new Item { Name = "b", Part = new Item { Name = "p" } }));
+            Assert.False(comparer.Equals(a, new Item { Name = "a" }));
+            Assert.False(comparer.Equals(a, new Item { Name = "a", Part = new Item { Name = "q" } }));
         }
 
         [Fact]
