@@ -85,7 +85,18 @@ namespace GenericComparer
 
         public int GetHashCode(T obj)
         {
-            return obj.GetHashCode();
+            // From the value and string properties as text, as Equals compares them.
+            var hash = new HashCode();
+            foreach (var propertyName in _propertiesToCompare)
+            {
+                var property = obj.GetType().GetProperty(propertyName);
+                if (property.PropertyType.IsValueType || property.PropertyType == typeof(string))
+                {
+                    hash.Add(property.GetValue(obj)?.ToString());
+                }
+            }
+
+            return hash.ToHashCode();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 namespace GenericComparer.Tests
@@ -77,6 +78,15 @@ namespace GenericComparer.Tests
             Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("a", "u", 1, 2)));
             Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("a", "t", 1, 3)));
             Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("a", "t", 1)));
+        }
+
+        [Fact]
+        public void HashesAgreeWithEquals()
+        {
+            var items = new[] { new Item { Name = "a" }, new Item { Name = "a" }, new Item { Name = "a", Price = 2 } };
+
+            Assert.Equal(2, items.Distinct(new Comparer<Item>()).Count());
+            Assert.Single(items.GroupBy(x => x, new Comparer<Item>("Name")));
         }
     }
 }
