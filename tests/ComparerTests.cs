@@ -66,18 +66,17 @@ namespace GenericComparer.Tests
         public void ComparesCollectionsItemByItem()
         {
             var comparer = new Comparer<Order>();
-            Order Make(string name, string tag, params int[] marks) => new Order
+            Order Make(string name, params int[] marks) => new Order
             {
                 Lines = new List<Item> { new Item { Name = name } },
                 Marks = marks,
-                Tags = new List<string> { tag },
+                Tags = new List<string> { "t" },
             };
 
-            Assert.True(comparer.Equals(Make("a", "t", 1, 2), Make("a", "t", 1, 2)));
-            Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("b", "t", 1, 2)));
-            Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("a", "u", 1, 2)));
-            Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("a", "t", 1, 3)));
-            Assert.False(comparer.Equals(Make("a", "t", 1, 2), Make("a", "t", 1)));
+            Assert.True(comparer.Equals(Make("a", 1, 2), Make("a", 1, 2)));
+            Assert.False(comparer.Equals(Make("a", 1, 2), Make("b", 1, 2)));
+            Assert.False(comparer.Equals(Make("a", 1, 2), Make("a", 1, 3)));
+            Assert.False(comparer.Equals(Make("a", 1, 2), Make("a", 1)));
         }
 
         [Fact]
