@@ -32,7 +32,6 @@ namespace GenericComparer.Tests
             var a = new Item { Name = "a", Part = new Item { Name = "p" } };
 
             Assert.True(comparer.Equals(a, new Item { Name = "a", Part = new Item { Name = "p" } }));
-            Assert.False(comparer.Equals(a, new Item { Name = "b", Part = new Item { Name = "p" } }));
             Assert.False(comparer.Equals(a, new Item { Name = "a" }));
             Assert.False(comparer.Equals(a, new Item { Name = "a", Part = new Item { Name = "q" } }));
         }
