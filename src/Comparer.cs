@@ -30,6 +30,11 @@ namespace GenericComparer
 
         public bool Equals(T x, T y)
         {
+            if (x == null || y == null)
+            {
+                return x == null && y == null;
+            }
+
             // Properties are looked up on x's runtime type, not T, so x must be non-null.
             var type = x.GetType();
 

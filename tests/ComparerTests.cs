@@ -34,6 +34,7 @@ namespace GenericComparer.Tests
             Assert.True(comparer.Equals(a, new Item { Name = "a", Part = new Item { Name = "p" } }));
             Assert.False(comparer.Equals(a, new Item { Name = "a" }));
             Assert.False(comparer.Equals(a, new Item { Name = "a", Part = new Item { Name = "q" } }));
+            Assert.False(comparer.Equals(a, null));
         }
 
         [Fact]
