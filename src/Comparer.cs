@@ -56,7 +56,7 @@ namespace GenericComparer
                     // results differ.
                     var xValueStr = xValue.ToString();
                     var yValueStr = yValue.ToString();
-                    areEqual &= xValueStr == yValueStr;
+                    areEqual &= xValueStr == yValueStr && xValue.Equals(yValue);
                 }
                 else if (property.PropertyType.GetInterfaces().Contains(typeof(IEnumerable)))
                 {

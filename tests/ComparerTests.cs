@@ -9,7 +9,10 @@ namespace GenericComparer.Tests
         public string Name { get; set; }
         public decimal Price { get; set; }
         public Item Part { get; set; }
+        public Size Size { get; set; }
     }
+
+    struct Size { public int Width; }
 
     class Special : Item
     {
@@ -57,9 +60,10 @@ namespace GenericComparer.Tests
         }
 
         [Fact]
-        public void ComparesValuesAsText()
+        public void ComparesValues()
         {
             Assert.False(new Comparer<Item>().Equals(new Item { Price = 1.0m }, new Item { Price = 1.00m }));
+            Assert.False(new Comparer<Item>().Equals(new Item(), new Item { Size = new Size { Width = 1 } }));
         }
 
         [Fact]
