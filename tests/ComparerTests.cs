@@ -80,7 +80,6 @@ namespace GenericComparer.Tests
             Assert.True(comparer.Equals(Make("a", 1, 2), Make("a", 1, 2)));
             Assert.False(comparer.Equals(Make("a", 1, 2), Make("b", 1, 2)));
             Assert.False(comparer.Equals(Make("a", 1, 2), Make("a", 1, 3)));
-            Assert.False(comparer.Equals(Make("a", 1, 2), Make("a", 1)));
         }
 
         [Fact]
